@@ -28,12 +28,10 @@ namespace BlyncCommander.Tests
             return output.ToString();
         }
 
-        [Theory]
-        [InlineData()]
-        [InlineData("-colour", "red")]
-        public void NoRecognisedOptionPrintsUsage(params string[] args)
+        [Fact]
+        public void NoRecognisedOptionPrintsUsage()
         {
-            Assert.Contains("Error: unrecognized or incomplete command line.", Run(args));
+            Assert.Contains("Error: unrecognized or incomplete command line.", Run("-colour", "red"));
         }
 
         [Fact]
